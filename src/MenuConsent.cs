@@ -11,6 +11,10 @@ using SimpleJSON;
 public class MenuConsent : IMenu
 {
 	public static bool isInEEAOrUnknown = false;
+	/// <summary>
+	/// The ad config server; a run points it at this machine.
+	/// </summary>
+	public string URL = "https://adservice.google.com/getconfig/pubvendors";
 	public GameObject Holder;
 	public tk2dUIItem Agree;
 	public tk2dUIItem Disagree;
@@ -80,7 +84,7 @@ public class MenuConsent : IMenu
 	
 	public IEnumerator CheckIsInEEAOrUnknown()
 	{	
-		WWW www = new WWW("https://adservice.google.com/getconfig/pubvendors");
+		WWW www = new WWW(URL);
 		
 		while(!www.isDone)
 		{
