@@ -24,6 +24,7 @@ public class MenuTests
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		AVGooglePlayInterface.SignedIn = false;
 		AVGooglePlayInterface.AchievementsShown = 0;
+		AVAndroidInterface.Consent.Given = null;
 		if (answerJson != null) File.WriteAllText(answer, answerJson);
 		scene = new Scene(new Uri(answer).AbsoluteUri);
 	}
