@@ -106,8 +106,8 @@ public class Scene
 			case "open" when Menus.ContainsKey(arg):
 				NMenuManager.Manager.PushMenu(Menus[arg]);
 				break;
-			case "tap" when Find(arg)?.GetComponent<tk2dUIItem>() != null:
-				Find(arg).GetComponent<tk2dUIItem>().Tap();
+			case "tap" when Find(arg)?.GetComponent<tk2dUIItem>() is tk2dUIItem button:
+				button.Tap();
 				break;
 			case "back":
 				Input.pressed = KeyCode.Escape;
