@@ -84,7 +84,7 @@ public class MenuConsent : IMenu
 	
 	public IEnumerator CheckIsInEEAOrUnknown()
 	{	
-		WWW www = new WWW(URL);
+		using WWW www = new WWW(URL);
 		
 		while(!www.isDone)
 		{
