@@ -27,7 +27,7 @@ public class DailyTaskManager
 			// Counting days rather than picking at random, so that one day's word is never the next day's too.
 			PlayerPrefs.SetString("DailyWord", Words[DateTime.Today.Ticks / TimeSpan.TicksPerDay % Words.Length]);
 			PlayerPrefs.SetInt("DailyLetters", 0);
-			if (GetDaysCompleted2() >= PlayerData.DailyRewards.Length)
+			if (GetTotalDaysCompleted() >= PlayerData.DailyRewards.Length)
 			{
 				PlayerPrefs.SetInt("DailyDaysCompleted", 0);
 			}
@@ -48,7 +48,7 @@ public class DailyTaskManager
 		return word.Substring(0, PlayerPrefs.GetInt("DailyLetters")).PadRight(word.Length);
 	}
 
-	public int GetDaysCompleted2()
+	public int GetTotalDaysCompleted()
 	{
 		return PlayerPrefs.GetInt("DailyDaysCompleted");
 	}
@@ -58,6 +58,6 @@ public class DailyTaskManager
 	/// </summary>
 	public int GetDaysCompleted()
 	{
-		return Math.Min(GetDaysCompleted2(), PlayerData.DailyRewards.Length - 1);
+		return Math.Min(GetTotalDaysCompleted(), PlayerData.DailyRewards.Length - 1);
 	}
 }

@@ -39,7 +39,7 @@ public class MenuDailyTask : IMenu
 
 			// Tier pos is ticked once more than pos days are done, so with 2 days done tiers 0 and
 			// 1 are ticked.
-			if(DailyTaskManager.Manager.GetDaysCompleted2() > pos)
+			if(DailyTaskManager.Manager.GetTotalDaysCompleted() > pos)
 			{
 				CompleteTick.SetActive(true);
 			}
