@@ -15,8 +15,8 @@ public class MenuDaredevilPopup : IMenu
 	public tk2dTextMesh PriceFront;	
 	public tk2dTextMesh PriceBack;
 	
-	public const int CoinReward = (int)1e5;
-	public const int GemReward = (int)7e1;
+	public const int CoinReward = 100000;
+	public const int GemReward = 70;
 
 	public const int HelmetReward = 5;
 	public const int RocketReward = 5;
