@@ -32,10 +32,10 @@ public class MenuDailyTask : IMenu
 		{
 			int val = PlayerData.DailyRewards[pos];
 
-			string increment = " COINS";
-			if(val < 0) increment = " GEMS";
+			string currency = " COINS";
+			if(val < 0) currency = " GEMS";
 
-			Prize.text = Math.Abs(val) + increment;
+			Prize.text = Math.Abs(val) + currency;
 
 			// Tier pos is ticked once more than pos days are done, so with 2 days done tiers 0 and
 			// 1 are ticked.
@@ -73,7 +73,7 @@ public class MenuDailyTask : IMenu
 	
 	private Vector3 BackButtonPos = new Vector3(0.22f, 0.12f, 2.5f);
 	private Vector3 TimeRemainingPos = new Vector3(0f, 0.19f, 0f);
-	private Vector3 DailTaskPos = new Vector3(0f, 0.83f, 0f);
+	private Vector3 DailyTaskPos = new Vector3(0f, 0.83f, 0f);
 	private Vector3 CurrentWordPos = new Vector3(0f, 0.51f, 0f);
 	
 	private Vector3 XOffset = new Vector3(-10, 0f, 0f);
