@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Plays each job through the example's scene, as a player would.
+/// Plays what each menu does through the example's scene, as a player would.
 /// </summary>
 public class MenuTests
 {
